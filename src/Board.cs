@@ -152,6 +152,45 @@ public class Board : MonoBehaviour
         }
         DestroyIronBlock();
     }
+    public Tile[,] KeepTiles()
+    {
+        Tile[,] kept = new Tile[boardWidth, boardHeight];
+        for (int x = 0; x < boardWidth; x++)
+        {
+            for (int y = 0; y < boardHeight; y++)
+            {
+                int count = board[x, y].Count;
+                if (board[x, y].Block != null && board[x, y].Id <= 10)
+                {
+                    count = board[x, y].Block.GetCount();
+                }
+                kept[x, y] = new Tile() { Id = board[x, y].Id, Count = count };
+            }
+        }
+        return kept;
+    }
+
+    public void RestoreTiles(Tile[,] kept)
+    {
+        Reset();
+        for (int x = 0; x < boardWidth; x++)
+        {
+            for (int y = 0; y < boardHeight; y++)
+            {
+                board[x, y].Id = kept[x, y].Id;
+                board[x, y].Count = kept[x, y].Count;
+                if (kept[x, y].Id > 0 && y < boardHeightVisible)
+                {
+                    GameObject go = SimplePool.Spawn("Block" + kept[x, y].Id, board[x, y].Position, Quaternion.identity);
+                    go.transform.SetParent(transform);
+                    Block block = go.GetComponent<Block>();
+                    block.Setup(x, y, kept[x, y].Count);
+                    board[x, y].Block = block;
+                }
+            }
+        }
+    }
+
     public Vector2 GetTilePosition(int x, int y)
     {
         return board[x, y].Position;

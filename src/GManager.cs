@@ -64,6 +64,11 @@ public class GManager : MonoBehaviour
 
 	RoutineWaiter m_MainRW = new RoutineWaiter("main");
 
+	Tile[,] undoTiles;
+	int undoBallCount;
+	Vector3 undoAnchorPos;
+	int undoScore;
+
 	private AssetBundle bundle;
 
 	static GManager m_Instance;
@@ -331,7 +336,7 @@ public class GManager : MonoBehaviour
 			StopCoroutine("coFaster");
 			StartCoroutine("coFaster");
 
-			StartCoroutine(coSpawnBall());
+			StartCoroutine("coSpawnBall");
 		}
 	}
 
@@ -512,6 +517,11 @@ public class GManager : MonoBehaviour
 
 	IEnumerator coSpawnBall()
 	{
+		undoTiles = Board.Instance.KeepTiles();
+		undoBallCount = ballCount;
+		undoAnchorPos = ballAnchor.transform.position;
+		undoScore = score;
+
 		// The count is fixed here, so boost balls added after the shot starts are not fired this
 		// turn. Each spawned ball adds one task to the waiter, and the turn ends only once every
 		// ball has come back.
@@ -626,6 +636,7 @@ public class GManager : MonoBehaviour
 	public void Reset()
 	{
 		m_MainRW.Reset();
+		undoTiles = null;
 
 		ballBoostCount = 0;
 		forceMoveBack = false;
@@ -750,6 +761,28 @@ public class GManager : MonoBehaviour
 
 	void Undo()
 	{
+		if (undoTiles == null)
+			return;
+
+		StopCoroutine("coSpawnBall");
+		for (int i = 0; i < balls.Count; i++)
+			balls[i].ForceDespawn();
+		for (int i = 0; i < ballAdds.Count; i++)
+			ballAdds[i].ForceDespawn();
+		m_MainRW.Reset();
+		forceMoveBack = false;
+		breakCount = 0;
+
+		Board.Instance.RestoreTiles(undoTiles);
+		ballCount = undoBallCount;
+		ballAnchor.transform.position = undoAnchorPos;
+		score = undoScore;
+		scoreBar.Setup();
+
+		ingameBottomBar.SetState(0);
+		buttonShopBall.interactable = true;
+		Faster(0);
+		ShowBallCountText(true);
 	}
 
 	public void OnUndo()
@@ -881,7 +914,7 @@ public class GManager : MonoBehaviour
 			StopCoroutine("coFaster");
 			StartCoroutine("coFaster");
 
-			StartCoroutine(coSpawnBall());
+			StartCoroutine("coSpawnBall");
 
 			// The slider snaps back to centre whether or not the shot was fired.
 			sliderGun.value = .5f;

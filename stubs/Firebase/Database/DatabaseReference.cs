@@ -1,0 +1,43 @@
+// Stand-in for the Firebase Realtime Database plug-in: one path of the tree, read and written off the calling thread.
+using System.Threading.Tasks;
+
+namespace Firebase.Database
+{
+    public sealed class DatabaseReference
+    {
+        private readonly string m_Path;
+
+        internal DatabaseReference(FirebaseDatabase database, string path)
+        {
+            Database = database;
+            m_Path = path;
+        }
+
+        public FirebaseDatabase Database { get; private set; }
+
+        public DatabaseReference Child(string pathString)
+        {
+            return new DatabaseReference(Database, m_Path + "/" + pathString);
+        }
+
+        public Task SetRawJsonValueAsync(string jsonValue)
+        {
+            return Task.Run(() => Database.Write(m_Path, jsonValue));
+        }
+
+        public Task SetRawJsonValueAsync(string jsonValue, object priority)
+        {
+            return SetRawJsonValueAsync(jsonValue);
+        }
+
+        public Task<DataSnapshot> GetValueAsync()
+        {
+            return Task.Run(() => new DataSnapshot(Database.Read(m_Path)));
+        }
+
+        public Task RemoveValueAsync()
+        {
+            return Task.Run(() => Database.Write(m_Path, null));
+        }
+    }
+}
