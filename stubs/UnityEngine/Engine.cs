@@ -90,6 +90,7 @@ namespace UnityEngine
                 DestroyNow(obj);
             s_DestroyQueue.Clear();
             Input.EndFrame();
+            PlayerPrefs.Save();
         }
 
         static void FixedStep()

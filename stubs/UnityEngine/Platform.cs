@@ -149,7 +149,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -157,6 +156,7 @@ namespace UnityEngine
         static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
         static Store s_Store;
         static string s_File;
+        static bool s_Dirty;
 
         static Store Current
         {
@@ -165,6 +165,7 @@ namespace UnityEngine
                 string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
                 if (s_Store == null || file != s_File)
                 {
+                    Save();
                     s_File = file;
                     s_Store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), s_Options) : new Store();
                 }
@@ -174,14 +175,21 @@ namespace UnityEngine
 
         internal static void Reload()
         {
+            Save();
             lock (s_Lock)
                 s_Store = null;
         }
 
-        static void Write()
+        public static void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
-            File.WriteAllText(s_File, JsonSerializer.Serialize(s_Store, s_Options));
+            lock (s_Lock)
+            {
+                if (!s_Dirty)
+                    return;
+                s_Dirty = false;
+                Directory.CreateDirectory(Path.GetDirectoryName(s_File));
+                File.WriteAllText(s_File, JsonSerializer.Serialize(s_Store, s_Options));
+            }
         }
 
         static void Set<T>(Func<Store, Dictionary<string, T>> table, string key, T value)
@@ -190,10 +198,9 @@ namespace UnityEngine
             {
                 Store store = Current;
                 store.ints.Remove(key);
-                store.floats.Remove(key);
                 store.strings.Remove(key);
                 table(store)[key] = value;
-                Write();
+                s_Dirty = true;
             }
         }
 
@@ -204,27 +211,9 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(s => s.ints, key, value); }
-        public static void SetFloat(string key, float value) { Set(s => s.floats, key, value); }
         public static void SetString(string key, string value) { Set(s => s.strings, key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(s => s.ints, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(s => s.floats, key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(s => s.strings, key, defaultValue); }
-
-        public static bool HasKey(string key)
-        {
-            lock (s_Lock)
-                return Current.ints.ContainsKey(key) || Current.floats.ContainsKey(key) || Current.strings.ContainsKey(key);
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                s_Store = Current;
-                s_Store = new Store();
-                Write();
-            }
-        }
     }
 
     public static class JsonUtility
