@@ -82,6 +82,7 @@ public class Commands
 
     public string Click(string target, int n)
     {
+        Engine.RunStarts();
         Button button = Scene.Root.GetComponentsInChildren<Button>(false)
             .Where(b => b.interactable && (b.name == target || Label(b) == target)).Skip(n - 1).FirstOrDefault();
         if (button == null)

@@ -245,6 +245,7 @@ public class Scene
         MakeHowToPlay(panels[PopupName.PopupHowToPlay]);
 
         PanelContinue cont = panels[PopupName.PopupContinue].gameObject.AddComponent<PanelContinue>();
+        PlayScene.panelContinue = cont;
         Label(cont.transform, "Title", "Continue?");
         Button(cont.transform, "Continue", "Continue (200)", cont, "OnContinue");
         cont.buttonAd = Button(cont.transform, "WatchAd", "Watch ad", cont, "OnContinueAd");

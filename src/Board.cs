@@ -333,7 +333,7 @@ public class Board : MonoBehaviour
                             board[i, j].Block.ScrollDown(1);
                             board[i, j].Block = null;
                             // The block is kept in ironBlocks so that DestroyIronBlock despawns it
-                            // on the next Reset.
+                            // once the board has scrolled.
                             ironBlocks.Add(remove.gameObject);
                         }
                     }

@@ -598,8 +598,8 @@ public class GManager : MonoBehaviour
 			Faster(0);
 
 			Board.Instance.DestroyContactedPowerUp();
-			Board.Instance.DestroyIronBlock();
 			Board.Instance.ScrollDown();
+			Board.Instance.DestroyIronBlock();
 
 			foundNextAnchor = false;
 			looking = false;

@@ -13,4 +13,21 @@ public class StartTests : GameTest
         Assert.Contains("tutorial hand at", screen);
         Assert.False(S.PlayScene.panelLoading.activeSelf);
     }
+
+    [Fact]
+    public void ASecondStartOpensTheLevelMapAndTheDailyGift()
+    {
+        Start();
+        string screen = Start();
+        Assert.StartsWith("popups: PopupIngame, PopupMainMenu, PopupDailyGift\n", screen);
+        Assert.Contains("levels: 1:current 2:locked 3:locked", screen);
+        Assert.Contains(" 50:locked\n", screen);
+        Assert.StartsWith("popups: PopupIngame, PopupMainMenu\n", Run("click Get"));
+        screen = Run("click 1", "wait 0.1");
+        Assert.StartsWith("popups: PopupIngame\n", screen);
+        Assert.Contains("  8 |   1/2   1/1   1/2", screen);
+        Assert.StartsWith("popups: PopupIngame, PopupQuit\n", Run("key escape"));
+        Run("click ButtonQuit");
+        Assert.True(UnityEngine.Application.QuitRequested);
+    }
 }

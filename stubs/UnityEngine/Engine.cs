@@ -109,7 +109,7 @@ namespace UnityEngine
             }
         }
 
-        static void RunStarts()
+        public static void RunStarts()
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
             {
@@ -348,10 +348,12 @@ namespace UnityEngine
 
         public static void Log(object message)
         {
+            Console.Error.WriteLine(message);
         }
 
         public static void Log(object message, Object context)
         {
+            Log(message);
         }
 
         public static void LogWarning(object message)

@@ -191,6 +191,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            List<Collider2D> all = Engine.s_Colliders.Where(c => c.IsLive && c.GetComponent<Rigidbody2D>() == null).ToList();
             foreach (Rigidbody2D body in Engine.s_Bodies.ToArray())
             {
                 CircleCollider2D circle = body.IsAlive ? body.GetComponent<CircleCollider2D>() : null;
@@ -199,8 +200,7 @@ namespace UnityEngine
                     body.m_Triggers.Clear();
                     continue;
                 }
-                List<Collider2D> statics = Engine.s_Colliders.Where(c => c.IsLive && c.GetComponent<Rigidbody2D>() == null
-                    && !s_Ignored[c.gameObject.layer, body.gameObject.layer]).ToList();
+                List<Collider2D> statics = all.Where(c => !s_Ignored[c.gameObject.layer, body.gameObject.layer]).ToList();
                 float r = circle.WorldRadius;
                 int steps = Math.Max(1, (int)Math.Ceiling(body.velocity.magnitude * dt / (r * 0.5f)));
                 for (int i = 0; i < steps && circle.IsLive; i++)

@@ -1,5 +1,6 @@
 // Stand-in for the Firebase Realtime Database plug-in: one path of the tree, read and written off the calling thread.
 using System.Threading.Tasks;
+using UnityEngine;
 
 namespace Firebase.Database
 {
@@ -22,7 +23,8 @@ namespace Firebase.Database
 
         public Task SetRawJsonValueAsync(string jsonValue)
         {
-            return Task.Run(() => Database.Write(m_Path, jsonValue));
+            string folder = Application.persistentDataPath;
+            return Task.Run(() => Database.Write(folder, m_Path, jsonValue));
         }
 
         public Task SetRawJsonValueAsync(string jsonValue, object priority)
@@ -32,12 +34,14 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            return Task.Run(() => new DataSnapshot(Database.Read(m_Path)));
+            string folder = Application.persistentDataPath;
+            return Task.Run(() => new DataSnapshot(Database.Read(folder, m_Path)));
         }
 
         public Task RemoveValueAsync()
         {
-            return Task.Run(() => Database.Write(m_Path, null));
+            string folder = Application.persistentDataPath;
+            return Task.Run(() => Database.Write(folder, m_Path, null));
         }
     }
 }

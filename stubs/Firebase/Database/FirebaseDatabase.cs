@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using UnityEngine;
 
 namespace Firebase.Database
 {
@@ -47,11 +46,11 @@ namespace Firebase.Database
         {
         }
 
-        internal string Read(string path)
+        internal string Read(string folder, string path)
         {
             lock (m_FileLock)
             {
-                JsonNode node = Load(Application.persistentDataPath);
+                JsonNode node = Load(folder);
                 foreach (string key in Keys(path))
                 {
                     JsonObject parent = node as JsonObject;
@@ -61,13 +60,12 @@ namespace Firebase.Database
             }
         }
 
-        internal void Write(string path, string json)
+        internal void Write(string folder, string path, string json)
         {
             JsonNode value = json == null ? null : JsonNode.Parse(json);
             string[] keys = Keys(path);
             lock (m_FileLock)
             {
-                string folder = Application.persistentDataPath;
                 JsonObject root = Load(folder);
                 if (keys.Length == 0)
                 {
