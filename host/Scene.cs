@@ -92,7 +92,6 @@ public class Scene
         Sound.soundSource = go.AddComponent<AudioSource>();
         Sound.musicSource = go.AddComponent<AudioSource>();
         Sound.musicSource.clip = AudioClip.Create("Music", 1, 1, 44100, false);
-        Sound.musicSource.loop = true;
         Sound.spriteOn = new Sprite("IconOn", Vector2.one);
         Sound.spriteOff = new Sprite("IconOff", Vector2.one);
         Sound.sounds = new List<SoundModel>();

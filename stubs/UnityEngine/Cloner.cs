@@ -75,7 +75,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsNotSerialized)
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false))
                         f.SetValue(to, Copy(f.GetValue(from), map));
                 }
             }
@@ -103,7 +103,7 @@ namespace UnityEngine
                     copy.Add(Copy(item, map));
                 return copy;
             }
-            if (value.GetType().IsSerializable && !(value is Delegate))
+            if (value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
             {
                 object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
                 CopyFields(value, copy, value.GetType(), map);

@@ -113,7 +113,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
-        public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
         public static void SetMouse(Vector3 screenPosition, bool held)
@@ -235,7 +234,7 @@ namespace UnityEngine
         static IEnumerable<FieldInfo> Fields(Type type)
         {
             return type.GetFields(BindingFlags.Instance | BindingFlags.Public)
-                .Where(f => !f.IsNotSerialized && f.DeclaringType.Namespace != typeof(Object).Namespace)
+                .Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && f.DeclaringType.Namespace != typeof(Object).Namespace)
                 .OrderBy(f => Depth(f.DeclaringType));
         }
 

@@ -152,9 +152,7 @@ namespace UnityEngine
         public static readonly List<string> Played = new List<string>();
 
         public AudioClip clip;
-        public float volume = 1f;
         public bool mute;
-        public bool loop;
 
         public void Play()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Firebase Remote Config plug-in: one value, converted on demand; a missing one reads as 0 or "".
+// Stand-in for the Firebase Remote Config plug-in: one value, converted on demand; a missing one reads as 0.
 using System;
 using System.Globalization;
 
@@ -21,11 +21,6 @@ namespace Firebase.RemoteConfig
         public long LongValue
         {
             get { return m_Value == null ? 0 : Convert.ToInt64(m_Value, CultureInfo.InvariantCulture); }
-        }
-
-        public string StringValue
-        {
-            get { return m_Value == null ? string.Empty : Convert.ToString(m_Value, CultureInfo.InvariantCulture); }
         }
     }
 }

@@ -26,11 +26,6 @@ namespace Firebase.RemoteConfig
             return Task.Run(() => { });
         }
 
-        public static Task FetchAsync(TimeSpan cacheExpiration)
-        {
-            return FetchAsync();
-        }
-
         public static bool ActivateFetched()
         {
             return false;
