@@ -71,7 +71,7 @@ public class Commands
                 Frames(Number(words[1]));
                 return "";
             default:
-                return "unknown command: " + words[0];
+                return "unknown command: " + words[0] + "\n";
         }
     }
 
@@ -86,7 +86,7 @@ public class Commands
         Button button = Scene.Root.GetComponentsInChildren<Button>(false)
             .Where(b => b.interactable && (b.name == target || Label(b) == target)).Skip(n - 1).FirstOrDefault();
         if (button == null)
-            return "no button " + target;
+            return "no button " + target + "\n";
         EventSystem.current.SetSelectedGameObject(button.gameObject);
         button.onClick.Invoke();
         Engine.Frame();

@@ -23,6 +23,8 @@ public class Scene
     public GameObject MenuRoot;
 
     Transform m_Prefabs;
+    UIManager m_UIManager;
+    Leaderboard m_Leaderboard;
     List<Sprite> m_Digits = new List<Sprite>();
 
     public static Scene Build()
@@ -67,12 +69,12 @@ public class Scene
         GM.playerInfo = Player;
         Board = Node("Board", managers).AddComponent<Board>();
         Board.boardHeight = 9;
-        Node("UIManager", managers).AddComponent<UIManager>();
+        m_UIManager = Node("UIManager", managers).AddComponent<UIManager>();
         Node("FirebaseManager", managers).AddComponent<FirebaseManager>();
         GameObject admob = Node("AdmobController", managers);
         admob.AddComponent<AdmobController>().nativeAd = admob.AddComponent<NativeAdTest>();
         Node("Purchaser", managers).AddComponent<Stores.Purchaser>();
-        Node("Leaderboard", managers).AddComponent<Leaderboard>();
+        m_Leaderboard = Node("Leaderboard", managers).AddComponent<Leaderboard>();
         MakeSound(managers);
         Node("UnityMainThreadDispatcher", managers).AddComponent<UnityMainThreadDispatcher>();
         Node("EventSystem", managers).AddComponent<UnityEngine.EventSystems.EventSystem>();
@@ -261,11 +263,14 @@ public class Scene
         foreach (ButtonName name in new[] { ButtonName.ButtonRemoveAds, ButtonName.ButtonRestorePurchase, ButtonName.ButtonHowToPlay,
             ButtonName.ButtonRate, ButtonName.ButtonShare, ButtonName.ButtonMoreGame, ButtonName.ButtonClose })
             UIButton(setting, name);
+        Button(setting, "SignIn", "Sign in", m_Leaderboard, "LogInWOShow");
+        Button(setting, "SignOut", "Sign out", m_Leaderboard, "OnLogOut");
         foreach (ButtonName name in new[] { ButtonName.ButtonResume, ButtonName.ButtonRetry, ButtonName.ButtonRestart,
             ButtonName.ButtonMainMenu, ButtonName.ButtonSetting, ButtonName.ButtonClose })
             UIButton(panels[PopupName.PopupPause], name);
         Label(panels[PopupName.PopupQuit], "Title", "Quit the game?");
         UIButton(panels[PopupName.PopupQuit], ButtonName.ButtonQuit);
+        Button(panels[PopupName.PopupQuit], "Exit", "Exit", m_UIManager, "ExitGame");
         UIButton(panels[PopupName.PopupQuit], ButtonName.ButtonClose);
         Label(panels[PopupName.PopupRateUs], "Title", "Rate us");
         foreach (ButtonName name in new[] { ButtonName.Button5Star, ButtonName.Button4Star, ButtonName.ButtonCloseRateUs })

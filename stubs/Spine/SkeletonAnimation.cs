@@ -5,18 +5,6 @@ namespace Spine.Unity
 {
     public class SkeletonAnimation : MonoBehaviour
     {
-        private Spine.AnimationState m_AnimationState;
-
-        public Spine.AnimationState AnimationState
-        {
-            get
-            {
-                if (m_AnimationState == null)
-                {
-                    m_AnimationState = new Spine.AnimationState();
-                }
-                return m_AnimationState;
-            }
-        }
+        public Spine.AnimationState AnimationState { get; } = new Spine.AnimationState();
     }
 }
