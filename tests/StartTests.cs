@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests : GameTest
@@ -10,8 +11,10 @@ public class StartTests : GameTest
         Assert.StartsWith("popups: PopupIngame\n", screen);
         Assert.Contains("  8 |   1/2   1/1   1/2   1/1   1/2   1/1   1/2   1/1   1/2", screen);
         Assert.Contains("score 0 | stars 0 | balls 50 | diamonds 300 | boosters 2/2/2/2/2", screen);
-        Assert.Contains("tutorial hand at", screen);
         Assert.False(S.PlayScene.panelLoading.activeSelf);
+        Vector3 hand = S.GM.tutorial.m_Hand.transform.position;
+        Assert.Contains("tutorial hand at", Run("wait 1"));
+        Assert.NotEqual(hand, S.GM.tutorial.m_Hand.transform.position);
     }
 
     [Fact]
