@@ -7,7 +7,6 @@ public static class Program
     public static void Main()
     {
         Commands commands = new Commands(Scene.Build());
-        Commands.Frames(0.1f);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
