@@ -82,12 +82,15 @@ public class Commands
 
     public string Click(string target, int n)
     {
-        Engine.RunStarts();
         Button button = Scene.Root.GetComponentsInChildren<Button>(false)
             .Where(b => b.interactable && (b.name == target || Label(b) == target)).Skip(n - 1).FirstOrDefault();
         if (button == null)
             return "no button " + target + "\n";
+        Vector3 screen = Scene.Camera.WorldToScreenPoint(button.transform.position);
         EventSystem.current.SetSelectedGameObject(button.gameObject);
+        Input.SetMouse(screen, true);
+        Engine.Frame();
+        Input.SetMouse(screen, false);
         button.onClick.Invoke();
         Engine.Frame();
         return "";

@@ -109,7 +109,7 @@ namespace UnityEngine
             }
         }
 
-        public static void RunStarts()
+        static void RunStarts()
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
             {
