@@ -20,7 +20,7 @@ namespace Firebase
 
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
-            return Task.Run(() => DependencyStatus.Available);
+            return Task.FromResult(DependencyStatus.Available);
         }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages, frames, fixed steps, coroutines,
 // Invoke and Destroy. The host calls Frame() once per 1/60 s and Reset() before building a scene.
+// Task continuations that the game attaches during a frame run off the main thread before the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -30,6 +32,7 @@ namespace UnityEngine
         static Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static long s_Tick;
         static double s_FixedAccumulator;
+        static TaskQueue s_Tasks = new TaskQueue();
 
         public static IReadOnlyList<GameObject> Roots { get { return s_Roots; } }
 
@@ -46,6 +49,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_FixedAccumulator = 0;
+            s_Tasks = new TaskQueue();
             Time.Reset();
             Input.Reset();
             AudioSource.Played.Clear();
@@ -55,7 +59,15 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            Task frame = new Task(FrameBody);
+            frame.RunSynchronously(s_Tasks);
+            frame.GetAwaiter().GetResult();
+        }
+
+        static void FrameBody()
+        {
             Time.BeginFrame();
+            s_Tasks.RunQueued();
             RunStarts();
             s_FixedAccumulator += Time.deltaTime;
             while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6)
@@ -91,6 +103,44 @@ namespace UnityEngine
             s_DestroyQueue.Clear();
             Input.EndFrame();
             PlayerPrefs.Save();
+        }
+
+        sealed class TaskQueue : TaskScheduler
+        {
+            readonly Queue<Task> m_Tasks = new Queue<Task>();
+
+            public void RunQueued()
+            {
+                while (true)
+                {
+                    Task task;
+                    lock (m_Tasks)
+                    {
+                        if (m_Tasks.Count == 0)
+                            return;
+                        task = m_Tasks.Dequeue();
+                    }
+                    Task run = Task.Run(() => TryExecuteTask(task));
+                    ((IAsyncResult)run).AsyncWaitHandle.WaitOne();
+                }
+            }
+
+            protected override void QueueTask(Task task)
+            {
+                lock (m_Tasks)
+                    m_Tasks.Enqueue(task);
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
+            {
+                return !taskWasPreviouslyQueued && TryExecuteTask(task);
+            }
+
+            protected override IEnumerable<Task> GetScheduledTasks()
+            {
+                lock (m_Tasks)
+                    return m_Tasks.ToArray();
+            }
         }
 
         static void FixedStep()

@@ -1,4 +1,5 @@
-// Stand-in for the Firebase Realtime Database plug-in: one path of the tree, read and written off the calling thread.
+// Stand-in for the Firebase Realtime Database plug-in: one path of the tree, read or written off the calling thread, its task handed back finished.
+using System;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -23,8 +24,7 @@ namespace Firebase.Database
 
         public Task SetRawJsonValueAsync(string jsonValue)
         {
-            string folder = Application.persistentDataPath;
-            return Task.Run(() => Database.Write(folder, m_Path, jsonValue));
+            return Finished(Task.Run(() => Database.Write(Application.persistentDataPath, m_Path, jsonValue)));
         }
 
         public Task SetRawJsonValueAsync(string jsonValue, object priority)
@@ -34,14 +34,18 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            string folder = Application.persistentDataPath;
-            return Task.Run(() => new DataSnapshot(Database.Read(folder, m_Path)));
+            return Finished(Task.Run(() => new DataSnapshot(Database.Read(Application.persistentDataPath, m_Path))));
         }
 
         public Task RemoveValueAsync()
         {
-            string folder = Application.persistentDataPath;
-            return Task.Run(() => Database.Write(folder, m_Path, null));
+            return Finished(Task.Run(() => Database.Write(Application.persistentDataPath, m_Path, null)));
+        }
+
+        private static T Finished<T>(T task) where T : Task
+        {
+            ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
+            return task;
         }
     }
 }

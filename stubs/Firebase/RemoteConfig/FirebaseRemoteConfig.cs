@@ -23,7 +23,7 @@ namespace Firebase.RemoteConfig
 
         public static Task FetchAsync()
         {
-            return Task.Run(() => { });
+            return Task.CompletedTask;
         }
 
         public static bool ActivateFetched()
