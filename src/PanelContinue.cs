@@ -37,8 +37,7 @@ public class PanelContinue : MonoBehaviour
             }
             else
             {
-                // If diamonds are short, pressed stays true, so after returning from the shop the
-                // button does nothing until the panel is opened again.
+                pressed = false;
                 if (GManager.Instance.playerInfo.IsOfferAvailable())
                 {
                     UIManager.Instance.ShowPopup(PopupName.PopupOffer);
