@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Facebook.Unity.Example;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -57,7 +58,14 @@ public class Commands
                 }
                 return "";
             case "slide":
-                Slide(Number(words[1]));
+                return Slide(Number(words[1]), words.Length > 2 ? Number(words[2]) : (float?)null);
+            case "scroll":
+                return Scroll(Number(words[1]));
+            case "leave":
+                Engine.Focus(false);
+                Thread.Sleep(TimeSpan.FromSeconds(Number(words[1])));
+                Engine.Focus(true);
+                Engine.Frame();
                 return "";
             case "key":
                 Input.ReleaseKey(KeyCode.Escape);
@@ -102,18 +110,40 @@ public class Commands
         return text == null ? null : text.text;
     }
 
-    void Slide(float value)
+    string Slide(float value, float? height)
     {
         GameObject slider = Scene.Slider.gameObject;
+        if (!slider.activeInHierarchy)
+            return "no slider\n";
         Vector3 screen = Scene.Camera.WorldToScreenPoint(slider.transform.position);
         EventSystem.current.SetSelectedGameObject(slider);
         Scene.Slider.value = value;
         Scene.SliderGun.OnPointerDown(new PointerEventData(EventSystem.current));
         Input.SetMouse(screen, true);
         Engine.Frame();
+        if (height != null)
+        {
+            Vector3 up = slider.transform.position;
+            up.y = height.Value;
+            screen = Scene.Camera.WorldToScreenPoint(up);
+            Input.SetMouse(screen, true);
+            Engine.Frame();
+        }
         Scene.SliderGun.OnPointerUp(new PointerEventData(EventSystem.current));
         Input.SetMouse(screen, false);
         Engine.Frame();
+        return "";
+    }
+
+    string Scroll(float dy)
+    {
+        PanelMainMenu menu = Scene.PlayScene.panelMainMenu;
+        if (!menu.gameObject.activeInHierarchy)
+            return "no level map\n";
+        menu.content.anchoredPosition += new Vector2(0, dy);
+        Engine.Frame();
+        Engine.Frame();
+        return "";
     }
 
     public string Show()
@@ -131,6 +161,11 @@ public class Commands
             if (text.text != "" && text.GetComponentInParent<ButtonSelectLevel>() == null)
                 s.AppendLine("  " + text.transform.parent.name + "/" + text.name + ": " + text.text);
         }
+        string icons = string.Join(", ", Scene.Root.GetComponentsInChildren<Button>(false)
+            .Where(b => b.transform.Find("Icon") != null)
+            .Select(b => b.name + ": " + (b.transform.Find("Icon").GetComponent<Image>().sprite?.name ?? "none")));
+        if (icons != "")
+            s.AppendLine("icons: " + icons);
         Board(s);
         string balls = Scene.GM.ballCountText.gameObject.activeInHierarchy ? Digits(Scene.GM.ballCountText) : "out";
         int stars = Scene.GM.scoreBar.stars.Count(star => star.activeSelf);
@@ -139,6 +174,8 @@ public class Commands
         s.AppendLine("aim dots: " + Scene.GM.ballAnchorDots.GetComponentsInChildren<SpriteRenderer>(false).Length
             + " | balls in flight: " + Engine.Roots.Count(r => r.activeSelf && r.GetComponent<Ball>() != null)
             + " | speed x" + Time.timeScale);
+        s.AppendLine("camera size " + Scene.Camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)
+            + " | decos " + (Scene.CameraScaler.decos[0].activeSelf ? "on" : "off") + " | decos2 " + (Scene.CameraScaler.decos2[0].activeSelf ? "on" : "off"));
         if (Scene.GM.tutorial.m_Hand.activeInHierarchy)
             s.AppendLine("tutorial hand at " + Scene.GM.tutorial.m_Hand.transform.position);
         string effects = string.Join(" ", Engine.Roots.Where(r => r.activeSelf && r.name.StartsWith("Effect")).Select(r => r.name.Replace("(Clone)", "")));

@@ -6,6 +6,8 @@ public static class Program
 {
     public static void Main()
     {
+        string[] size = (Environment.GetEnvironmentVariable("SCREEN_SIZE") ?? "1080x1920").Split('x');
+        Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), true);
         Commands commands = new Commands(Scene.Build());
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's player loop: lifecycle messages, frames, fixed steps, coroutines,
-// Invoke and Destroy. The host calls Frame() once per 1/60 s and Reset() before building a scene.
+// Stand-in for the Unity engine's player loop: lifecycle and focus messages, frames, fixed steps,
+// coroutines, Invoke and Destroy. The host calls Frame() once per 1/60 s and Reset() before building a scene.
 // Task continuations that the game attaches during a frame run off the main thread before the next frame.
 using System;
 using System.Collections;
@@ -59,9 +59,19 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Task frame = new Task(FrameBody);
-            frame.RunSynchronously(s_Tasks);
-            frame.GetAwaiter().GetResult();
+            RunOnScheduler(FrameBody);
+        }
+
+        public static void Focus(bool hasFocus)
+        {
+            RunOnScheduler(() => Broadcast("OnApplicationFocus", hasFocus));
+        }
+
+        static void RunOnScheduler(Action body)
+        {
+            Task task = new Task(body);
+            task.RunSynchronously(s_Tasks);
+            task.GetAwaiter().GetResult();
         }
 
         static void FrameBody()
@@ -171,12 +181,12 @@ namespace UnityEngine
             }
         }
 
-        static void Broadcast(string message)
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
             {
                 if (b.m_Started && b.isActiveAndEnabled)
-                    Send(b, message);
+                    Send(b, message, args);
             }
         }
 
