@@ -15,11 +15,10 @@ public class Board : MonoBehaviour
     {
         get
         {
-            // Falls back to constructing a Board when Awake has not run yet; that object has no
-            // Awake call, so its grid is never built.
+            // Falls back to the scene's Board when Awake has not run yet; its grid is built in Awake.
             if(m_Instance == null)
             {
-                m_Instance = new Board();
+                m_Instance = FindObjectOfType<Board>();
             }
             return m_Instance;
         }
@@ -496,8 +495,7 @@ public class Board : MonoBehaviour
             int x = empties[ra].X;
             int y = empties[ra].Y;
             int tileId = 18;
-            // n stays the same inside the loop, so every power-up in one call gets the same id.
-            if (n % 2 == 0)
+            if (k % 2 == 0)
             {
                 tileId = 19;
             }

@@ -16,6 +16,8 @@ public class FirebaseDB  {
 
 
 	public bool IsInitializeFirebase;
+	private readonly object m_RequestLock = new object ();
+	private int m_PendingRequests;
 
 	public void InitializeFirebase()
 	{
@@ -23,16 +25,37 @@ public class FirebaseDB  {
 		FirebaseEditorExtensions.SetEditorDatabaseUrl (FirebaseApp.DefaultInstance, DATA_URL);
 		reference = FirebaseDatabase.DefaultInstance.GetReference (USER_DATA_URL);
 		// Kept offline between requests; each call below goes online first, and its continuation
-		// goes offline again.
+		// goes offline again once no other call is pending.
 		reference.Database.GoOffline ();
 
 		IsInitializeFirebase = true;
 	}
 
+	private void GoOnline()
+	{
+		lock (m_RequestLock)
+		{
+			m_PendingRequests++;
+			reference.Database.GoOnline ();
+		}
+	}
+
+	private void GoOffline()
+	{
+		lock (m_RequestLock)
+		{
+			m_PendingRequests--;
+			if (m_PendingRequests == 0)
+			{
+				reference.Database.GoOffline ();
+			}
+		}
+	}
+
 	public void RegisterNewUser(PlayerInfo userData,PlayerInfo.UnityCallBack callback)
 	{
 		DebugLog.Log ("Register New Cloud User");
-		reference.Database.GoOnline ();
+		GoOnline ();
 
 
 		string id = userData.GetUniqueID ();
@@ -57,7 +80,7 @@ public class FirebaseDB  {
 					callback.OnException();
 				}
 			}
-			if (task.IsCompleted) {
+			else if (task.IsCompleted) {
 				DebugLog.Log ("Register New Cloud User Succeed");
 				if (callback != null)
 				{
@@ -68,7 +91,7 @@ public class FirebaseDB  {
 				DebugLog.Log ("Register New Cloud User Failed");
 			}
 
-			reference.Database.GoOffline ();
+			GoOffline ();
 
 
 		});
@@ -78,7 +101,7 @@ public class FirebaseDB  {
 	public void SaveUserDataToCloud(PlayerInfo userData)
 	{
 		DebugLog.Log ("Save Data To Cloud");
-		reference.Database.GoOnline ();
+		GoOnline ();
 
 
 		string id = userData.GetUniqueID ();
@@ -93,7 +116,7 @@ public class FirebaseDB  {
 				// Handle the error...
 				DebugLog.Log ("Save Data To Cloud Failed : " + task);
 			}
-			if (task.IsCompleted) 
+			else if (task.IsCompleted) 
 			{
 				DebugLog.Log ("Save Data To Cloud Succeed");
 			}
@@ -102,7 +125,7 @@ public class FirebaseDB  {
 				DebugLog.Log ("Save Data To Cloud Failed");
 			}
 
-			reference.Database.GoOffline ();
+			GoOffline ();
 
 		});
 	}
@@ -115,7 +138,7 @@ public class FirebaseDB  {
 	public void GetUserData(string id,PlayerInfo.UnityCallBack callback)
 	{
 		DebugLog.Log ("Get User Data");
-		reference.Database.GoOnline ();
+		GoOnline ();
 
 
 		// ContinueWith may run off Unity's main thread, so these callbacks should not touch scene
@@ -131,7 +154,7 @@ public class FirebaseDB  {
 				callback.OnException ();
 
 
-				reference.Database.GoOffline ();
+				GoOffline ();
 				return;
 			}
 			else if (task.IsCompleted)
@@ -144,7 +167,7 @@ public class FirebaseDB  {
 					callback.error = 0;
 					callback.OnException ();
 
-				reference.Database.GoOffline ();
+				GoOffline ();
 					return;
 				}
 				else
@@ -169,17 +192,17 @@ public class FirebaseDB  {
 					callback.error = 0;
 					callback.OnException ();
 
-					reference.Database.GoOffline ();
+					GoOffline ();
 					return;
 				}
-				reference.Database.GoOffline ();
+				GoOffline ();
 		
 		});
 	}
 
 	public void DeleteUserData(string uid,UnityAction<bool> callback)
 	{
-		reference.Database.GoOnline ();
+		GoOnline ();
 
 
 		reference.Child ("UserProfile").Child(uid).RemoveValueAsync().ContinueWith(task => {
@@ -190,14 +213,14 @@ public class FirebaseDB  {
 				DebugLog.Log ("Get Data Fault");
 				callback(false);
 
-				reference.Database.GoOffline ();
+				GoOffline ();
 				return;
 			}
 			else if (task.IsCompleted)
 			{
 				callback(true);
 			}
-			reference.Database.GoOffline ();
+			GoOffline ();
 
 		});
 	}

@@ -77,7 +77,7 @@ public class GManager : MonoBehaviour
 		get  
 		{
 			if (m_Instance == null)
-				m_Instance = new GManager();
+				m_Instance = FindObjectOfType<GManager>();
 			return m_Instance;
 		}
 	}

@@ -28,10 +28,11 @@ public class IngameBottomBar : MonoBehaviour
     void Show(GameObject go)
     {
         go.SetActive(true);
+        LeanTween.cancel(go, true);
         Vector3 pos = go.transform.position;
         Vector3 tar = pos;
         // Starts 5 units lower and slides up to the original position; the completion snap cancels
-        // any drift left by the tween.
+        // any drift left by the tween, and a slide still running is finished first.
         tar.y = tar.y - 5;
         go.transform.position = tar;
 

@@ -16,8 +16,7 @@ public class PlayScene : UICanvas
     public bool checkedDailyGift = false;
     private static PlayScene m_Instance;
     /// <summary>
-    /// Falls back to new on a MonoBehaviour when Awake has not run yet; the real instance is the
-    /// one set in Awake.
+    /// Falls back to the scene's PlayScene when Awake has not run yet; Awake sets the same one.
     /// </summary>
     public static PlayScene Instance
     {
@@ -25,7 +24,7 @@ public class PlayScene : UICanvas
         {
             if (m_Instance == null)
             {
-                m_Instance = new PlayScene();
+                m_Instance = FindObjectOfType<PlayScene>();
             }
             return m_Instance;
         }
@@ -79,7 +78,7 @@ public class PlayScene : UICanvas
             GManager.Instance.playerInfo.m_DailyGiftCount = dayCount + 1;
             panelDailyGift.Setup(dayCount + 1);
             GManager.Instance.playerInfo.Save();
-            FirebaseAnalytics.LogEvent("get_daily_gift_day_" + (dayCount - 1).ToString());
+            FirebaseAnalytics.LogEvent("get_daily_gift_day_" + (dayCount + 1).ToString());
             UIManager.Instance.ShowPopup(PopupName.PopupDailyGift);
         }
     }

@@ -14,7 +14,7 @@ public class UIManager : MonoBehaviour {
 		{
 			if (m_Instance == null) 
 			{
-				m_Instance = new UIManager ();
+				m_Instance = FindObjectOfType<UIManager> ();
 			}
 			return m_Instance;
 		}

@@ -291,7 +291,7 @@ public class GameplayTests : GameTest
         Assert.Contains("balls 80 | diamonds 100 | boosters 0/0/1/1/1", Run("click BoosterAddBall", "wait 1"));
         int before = Blocks().Length;
         Run("click BoosterFourRays");
-        Assert.Equal(4, Blocks().Count(b => b.id == 19));
+        Assert.Equal(2, Blocks().Count(b => b.id == 19));
         Assert.Equal(before + 4, Blocks().Select(b => b.transform.position).Distinct().Count());
         Assert.Contains(" -1 |    11    11    11    11     .     .     .     .     .\n", Run("click BoosterIron"));
 

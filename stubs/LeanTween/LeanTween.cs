@@ -48,6 +48,21 @@ public static class LeanTween
         m_Tweens.RemoveAll(tween => !tween.Running);
     }
 
+    public static void cancel(GameObject gameObject, bool callOnComplete)
+    {
+        foreach (LTDescr tween in m_Tweens.ToArray())
+        {
+            if (tween.Target == gameObject)
+            {
+                Stop(tween);
+                if (callOnComplete)
+                {
+                    tween.Complete();
+                }
+            }
+        }
+    }
+
     internal static void Update(float deltaTime)
     {
         foreach (LTDescr tween in m_Tweens.ToArray())

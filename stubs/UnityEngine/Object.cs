@@ -55,6 +55,17 @@ namespace UnityEngine
             Engine.Destroy(obj);
         }
 
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject root in Engine.s_Roots)
+            {
+                T[] found = root.GetComponentsInChildren<T>(false);
+                if (found.Length > 0)
+                    return found[0];
+            }
+            return null;
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
         }
