@@ -426,7 +426,7 @@ public class AdmobController : MonoBehaviour {
 	{
 		DateTime timeNow = DateTime.Now;
 
-		ConfigValue value = FirebaseManager.Instance.GetConfigValue ("ads_min_time_config");
+		ConfigValue value = FirebaseManager.Instance.GetConfigValue (FirebaseManager.key_ads_min_time_config);
 		double limitTime = value.DoubleValue;
 		TimeSpan timedCheck = timeNow - lastTimeShow;
 		double total = timedCheck.TotalSeconds;

@@ -22,7 +22,7 @@ public class PanelFailed : MonoBehaviour {
         if(pressed == false)
         {
             pressed = true;
-            ConfigValue value = FirebaseManager.Instance.GetConfigValue("ads_min_level_config");
+            ConfigValue value = FirebaseManager.Instance.GetConfigValue(FirebaseManager.key_ads_min_level_config);
             // A missing key gives a value of 0, which shows ads at every level.
             int level = (int)value.LongValue;
 
@@ -41,7 +41,7 @@ public class PanelFailed : MonoBehaviour {
         if(pressed == false)
         {
             pressed = true;
-            ConfigValue value = FirebaseManager.Instance.GetConfigValue("ads_min_level_config");
+            ConfigValue value = FirebaseManager.Instance.GetConfigValue(FirebaseManager.key_ads_min_level_config);
             int level = (int)value.LongValue;
 
             if (GManager.Instance.playerInfo.m_CurrentLevel >= level)

@@ -134,7 +134,7 @@ public class PanelResult : MonoBehaviour
             SoundManager.Instance.PlaySoundFx(SoundName.ButtonClick, 1);
             UIManager.Instance.HidePopup(PopupName.PopupResult);
 
-            var adsConfig = FirebaseManager.Instance.GetConfigValue("ads_min_level_config");
+            var adsConfig = FirebaseManager.Instance.GetConfigValue(FirebaseManager.key_ads_min_level_config);
             int minLevel = (int)adsConfig.LongValue;
 
             int tw = GManager.Instance.playerInfo.m_UserRate;
@@ -171,7 +171,7 @@ public class PanelResult : MonoBehaviour
         if (!pressed)
         {
             pressed = true;
-            var adsConfig = FirebaseManager.Instance.GetConfigValue("ads_min_level_config");
+            var adsConfig = FirebaseManager.Instance.GetConfigValue(FirebaseManager.key_ads_min_level_config);
             int minLevel = (int)adsConfig.LongValue;
 
             if (GManager.Instance.playerInfo.m_CurrentLevel >= minLevel)

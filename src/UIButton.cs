@@ -53,7 +53,7 @@ public class UIButton : MonoBehaviour {
 
 				break;
 			case ButtonName.ButtonRetry:
-				var configInter = FirebaseManager.Instance.GetConfigValue ("ads_min_level_config");
+				var configInter = FirebaseManager.Instance.GetConfigValue (FirebaseManager.key_ads_min_level_config);
 				int adsMinLevel = (int)configInter.LongValue;
 				// The interstitial is shown only once the level reaches the remote-config
 				// threshold.
@@ -145,7 +145,7 @@ public class UIButton : MonoBehaviour {
 				AdmobController.Instance.ShowRewardVideo (RewardVideoType.GET_DIAMOND, gameObject);
 				break;
 			case ButtonName.ButtonMainMenu:
-				var configInter3 = FirebaseManager.Instance.GetConfigValue ("ads_min_level_config");
+				var configInter3 = FirebaseManager.Instance.GetConfigValue (FirebaseManager.key_ads_min_level_config);
 				int adsMinLevel3 = (int)configInter3.LongValue;
 				if (GManager.Instance.playerInfo.m_CurrentLevel >= adsMinLevel3) {
 					AdmobController.Instance.ShowInterstitial ();
