@@ -58,12 +58,12 @@ public class Block : MonoBehaviour
         // callback, so it neither snaps nor shakes.
         if (y == -1)
         {
-            LeanTween.moveLocal(this.gameObject, (Vector3)(Board.Instance.GetTilePosition(x, 0) - new Vector2(0, Board.Instance.tileSize)), 0.2f);
+            LeanTween.moveLocal(this.gameObject, Board.Instance.GetTilePosition(x, 0) - new Vector2(0, Board.Instance.tileSize), 0.2f);
         }
         else
         {
 
-            LeanTween.moveLocal(this.gameObject, (Vector3)Board.Instance.GetTilePosition(x, y), 0.2f).setOnComplete(OnScrollDownComplete);
+            LeanTween.moveLocal(this.gameObject, Board.Instance.GetTilePosition(x, y), 0.2f).setOnComplete(OnScrollDownComplete);
         }
 
     }
@@ -71,7 +71,7 @@ public class Block : MonoBehaviour
     void OnScrollDownComplete()
     {
         // Forces the exact tile position once the tween ends.
-        this.transform.localPosition = (Vector3)Board.Instance.GetTilePosition(x, y);
+        this.transform.localPosition = Board.Instance.GetTilePosition(x, y);
         // Reaching row 0 is the warning: shake plus sound.
         if (y == 0)
         {

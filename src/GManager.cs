@@ -105,7 +105,7 @@ public class GManager : MonoBehaviour
 
 		for (int i = 0; i < 50; i++)
 		{
-			GameObject dotItem = Instantiate(dotPrefab) as GameObject;
+			GameObject dotItem = Instantiate(dotPrefab);
 			dotItem.transform.SetParent(ballAnchorDots.transform);
 			dotItem.transform.localPosition = new Vector3(0f, i * 0.3f, 0.2f);
 			dotItem.SetActive(false);
@@ -272,7 +272,7 @@ public class GManager : MonoBehaviour
 
 	void Update()
 	{
-		Vector2 target = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector2 target = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		if (Input.GetMouseButtonDown(0))
 		{
 			looking = true;

@@ -275,7 +275,7 @@ public class PlayerInfo : MonoBehaviour
         // used by GetBoostAmount.
         for (int i = 0; i < 5; i++)
         {
-            BOOST_TYPE boostType = (BOOST_TYPE)System.Enum.ToObject(typeof(BOOST_TYPE), i);
+            BOOST_TYPE boostType = (BOOST_TYPE)i;
             int amount = PlayerPrefs.GetInt(KeyString.KEY_BOOSTER + boostType);
             m_BoostAmount.Add(amount);
         }
@@ -341,7 +341,7 @@ public class PlayerInfo : MonoBehaviour
     {
         for (int i = 0; i < m_BoostAmount.Count; i++)
         {
-            BOOST_TYPE boostType = (BOOST_TYPE)System.Enum.ToObject(typeof(BOOST_TYPE), i);
+            BOOST_TYPE boostType = (BOOST_TYPE)i;
             PlayerPrefs.SetInt(KeyString.KEY_BOOSTER + boostType, m_BoostAmount[i]);
         }
     }
