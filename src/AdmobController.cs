@@ -131,10 +131,9 @@ public class AdmobController : MonoBehaviour {
 		bannerView.OnAdFailedToLoad += HandleOnBannweAdFailedToLoad;
 		bannerView.OnAdLeavingApplication += HandleOnAdLeavingApplication ;
 		bannerView.OnAdLoaded += HandleOnBannweAdLoaded;
-		Camera cam = this.GetComponent<Camera>();
 		float wHeight = Screen.height;
 		float wWidth = Screen.width;
-		float heightRatio = wHeight / wWidth;;
+		float heightRatio = wHeight / wWidth;
 		if(heightRatio > 2.1f)
 		{
 			bannerView.SetPosition ((int)(Screen.safeArea.max.x *0.5f),(int)(Screen.safeArea.max.y - bannerView.GetHeightInPixels()*0.5f));

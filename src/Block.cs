@@ -158,7 +158,7 @@ public class Block : MonoBehaviour
                 {
                     SimplePool.Spawn("EffectBreakViolet", this.transform.position, Quaternion.identity);
                     contacted = true;
-                    GameObject effAdd = SimplePool.Spawn("BallAdd", this.transform.position, Quaternion.identity);
+                    SimplePool.Spawn("BallAdd", this.transform.position, Quaternion.identity);
                     Board.Instance.DestroyBlock(this);
                 }
                 break;
@@ -311,7 +311,7 @@ public class Block : MonoBehaviour
                     {
                         contacted = true;
                         SimplePool.Spawn("EffectBreakViolet", this.transform.position, Quaternion.identity);
-                        GameObject effAdd = SimplePool.Spawn("BallAdd", this.transform.position, Quaternion.identity);
+                        SimplePool.Spawn("BallAdd", this.transform.position, Quaternion.identity);
                         Board.Instance.DestroyBlock(this);
                     }
                     break;

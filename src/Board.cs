@@ -235,8 +235,7 @@ public class Board : MonoBehaviour
             {
                 if (board[i, j].Block != null)
                 {
-                    Block a = board[i, j].Block;
-                    FindTileContainBlock(a);
+                    FindTileContainBlock(board[i, j].Block);
                 }
             }
         }

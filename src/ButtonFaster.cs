@@ -27,7 +27,6 @@ public class ButtonFaster : MonoBehaviour {
     public void SetState(int s)
     {
         state = s;
-        float value = (state + 1);
-        textSpeed.text = "x" + value;
+        textSpeed.text = "x" + (state + 1);
     }
 }

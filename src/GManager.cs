@@ -123,15 +123,13 @@ public class GManager : MonoBehaviour
 			DebugLog.Log("Failed to load AssetBundle!");
 			return;
 		}
-		string[] scenePaths  = bundle.GetAllAssetNames();
 		DebugLog.Log("AssetBundle Loaded!");
 	}
 
 	public TextAsset GetTextAsset(string path)
 	{
 		path = path.ToLower();
-		TextAsset textAsset = bundle.LoadAsset<TextAsset>(path);
-		return textAsset;
+		return bundle.LoadAsset<TextAsset>(path);
 	}
 
 	void Start()
@@ -237,14 +235,12 @@ public class GManager : MonoBehaviour
 		forceMoveBack = true;
 		for (int i = 0; i < balls.Count; i++)
 		{
-			Ball ball = balls[i];
-			ball.ForceDespawn();
+			balls[i].ForceDespawn();
 		}
 
 		for (int i = 0; i < ballAdds.Count; i++)
 		{
-			BallAdd ballAdd = ballAdds[i];
-			ballAdd.ForceDespawn();
+			ballAdds[i].ForceDespawn();
 		}
 
 		//wait for all balls & ball adds despawned
@@ -466,11 +462,6 @@ public class GManager : MonoBehaviour
 			float d = Mathf.Cos(radian);
 			float length = radius / d;
 			Vector3 secondPoint = pos + (startPoint - pos).normalized * length;
-			Vector3 p = secondPoint - startPoint;
-			Vector3 n = Vector3.up;
-
-			float angle2 = Utilss.AngleBetweenVectors(n, p);
-			Vector3 desiredV = Quaternion.Euler(0f, 0f, angle2) * n;
 			Vector3 reflectDir = Vector3.Reflect(secondPoint - startPoint, hitInfo.normal);
 
 			castList.Add(secondPoint);
@@ -536,7 +527,7 @@ public class GManager : MonoBehaviour
 			// all are back.
 			ballCount--;
 			m_MainRW.AddTask();
-			GameObject ballGO = SimplePool.Spawn("Ball", shootPos, Quaternion.identity);
+			SimplePool.Spawn("Ball", shootPos, Quaternion.identity);
 
 			// Two fixed steps between spawns keep the balls spaced out along the shot line.
 			yield return new WaitForFixedUpdate();

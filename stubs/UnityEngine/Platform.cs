@@ -336,12 +336,6 @@ namespace UnityEngine
             return Directory.Exists(path) ? new AssetBundle { m_Root = path } : null;
         }
 
-        public string[] GetAllAssetNames()
-        {
-            return Directory.GetFiles(m_Root, "*", SearchOption.AllDirectories)
-                .Select(f => Path.GetRelativePath(m_Root, f).Replace('\\', '/').ToLowerInvariant()).ToArray();
-        }
-
         public T LoadAsset<T>(string name) where T : Object
         {
             string file = Directory.GetFiles(m_Root, "*", SearchOption.AllDirectories)
