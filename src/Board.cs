@@ -447,12 +447,12 @@ public class Board : MonoBehaviour
                         int count = board[i, j].Block.GetCount();
                         // Deals 40% of the current count, with at least 1. For example, count 7
                         // gives 2.8, which becomes 2, and count 2 gives 0.8, which is raised to 1.
-                        int dame = (int)(count / 100f * 40f);
-                        if (dame < 1)
+                        int damage = (int)(count / 100f * 40f);
+                        if (damage < 1)
                         {
-                            dame = 1;
+                            damage = 1;
                         }
-                        board[i, j].Block.TakeDamage(dame);
+                        board[i, j].Block.TakeDamage(damage);
                     }
                 }
             }

@@ -72,14 +72,14 @@ public class PanelMainMenu : MonoBehaviour
                 maxLevel += 5;
                 minLevel += 5;
                 int inc = 1;
-                bool re = false;
+                bool reversed = false;
                 // Rows snake left-to-right then right-to-left; when maxLevel ends in 5 the row
                 // counts down from +5 to +1, otherwise up from +1 to +5.
                 if (maxLevel%10 == 5)
                 {
-                    re = true;                    
+                    reversed = true;                    
                 }
-                if (re == true)
+                if (reversed == true)
                 {
                     inc = 5;
                 }
@@ -100,7 +100,7 @@ public class PanelMainMenu : MonoBehaviour
                     {
                         buttons[i].gameObject.SetActive(true);
                     }
-                    if (re)
+                    if (reversed)
                     {
                         inc--;
                     }
@@ -117,14 +117,14 @@ public class PanelMainMenu : MonoBehaviour
                 maxLevel -= 5;
                 minLevel -= 5;
                 int inc = 1;
-                bool re = false;
+                bool reversed = false;
                 // minLevel can go negative while scrolling down, so the absolute remainder keeps
                 // the zigzag test right for negative levels.
                 if (Mathf.Abs(minLevel%10) == 5)
                 {
-                    re = true;
+                    reversed = true;
                 }
-                if (re == true)
+                if (reversed == true)
                 {
                     inc = 5;
                 }
@@ -143,7 +143,7 @@ public class PanelMainMenu : MonoBehaviour
                     {
                         buttons[i].gameObject.SetActive(true);
                     }
-                    if (re)
+                    if (reversed)
                     {
                         inc--;
                     }

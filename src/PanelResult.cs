@@ -41,7 +41,7 @@ public class PanelResult : MonoBehaviour
     {
         yield return new WaitForSeconds(0.6f);
         int rewardProgess = GManager.Instance.playerInfo.m_RewardProgress;
-        int allSar = GManager.Instance.playerInfo.m_Star;
+        int allStar = GManager.Instance.playerInfo.m_Star;
         int star = GManager.Instance.star;
         int infoCurrentLevel = GManager.Instance.playerInfo.m_CurrentLevel;
 
@@ -107,8 +107,8 @@ public class PanelResult : MonoBehaviour
         }
         if(starEarn>0)
         {
-            allSar += starEarn;
-            GManager.Instance.playerInfo.m_Star = allSar;
+            allStar += starEarn;
+            GManager.Instance.playerInfo.m_Star = allStar;
             // Unlocks the next level only when the current one is the furthest reached, so
             // replaying old levels never moves progress back.
             if (GManager.Instance.currentMap + 1 > infoCurrentLevel)
@@ -137,8 +137,8 @@ public class PanelResult : MonoBehaviour
             var adsConfig = FirebaseManager.Instance.GetConfigValue(FirebaseManager.key_ads_min_level_config);
             int minLevel = (int)adsConfig.LongValue;
 
-            int tw = GManager.Instance.playerInfo.m_UserRate;
-            if (tw == 0)
+            int userRate = GManager.Instance.playerInfo.m_UserRate;
+            if (userRate == 0)
             {
                 // While m_UserRate is 0, the interstitial is skipped before every tenth level,
                 // e.g. going from 9 to 10.

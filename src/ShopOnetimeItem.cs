@@ -35,8 +35,8 @@ public class ShopOnetimeItem : MonoBehaviour
         }
         // The countdown starts the first time the offer is shown; "OfferShowed" keeps it from
         // restarting on later openings.
-        int shower = PlayerPrefs.GetInt("OfferShowed" + id, 0);
-        if(shower==0)
+        int showed = PlayerPrefs.GetInt("OfferShowed" + id, 0);
+        if(showed==0)
         {            
             if (m_LifeRefillCounter != null)
                 m_LifeRefillCounter.Reset();

@@ -55,8 +55,8 @@ public class Tutorial : MonoBehaviour
         while (t < waitTime)
         {
             t += Time.deltaTime * 1.5f;
-            float pi = t / waitTime;
-            m_Hand.transform.position = Vector3.Lerp(start, target, pi);
+            float progress = t / waitTime;
+            m_Hand.transform.position = Vector3.Lerp(start, target, progress);
             yield return null;
         }
         yield return new WaitForSeconds(0.2f);
@@ -65,8 +65,8 @@ public class Tutorial : MonoBehaviour
         while (t < waitTime)
         {
             t += Time.deltaTime * 1.5f;
-            float pi = t / waitTime;
-            m_Hand.transform.position = Vector3.Lerp(target, start, pi);
+            float progress = t / waitTime;
+            m_Hand.transform.position = Vector3.Lerp(target, start, progress);
             yield return null;
         }
         yield return new WaitForSeconds(0.1f);
