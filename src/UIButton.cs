@@ -46,8 +46,8 @@ public class UIButton : MonoBehaviour {
 			case ButtonName.ButtonClose:
 				// The close button must sit two levels below the popup root, whose UIPopup names
 				// the popup to hide.
-				PopupName m_PopUpName = gameObject.transform.parent.parent.GetComponent<UIPopup>().m_PopUpName;
-				UIManager.Instance.HidePopup(m_PopUpName);
+				PopupName popupName = gameObject.transform.parent.parent.GetComponent<UIPopup>().m_PopUpName;
+				UIManager.Instance.HidePopup(popupName);
 				break;
 			case ButtonName.ButtonStart:
 
